@@ -40,6 +40,7 @@ public class BotController : MonoBehaviour {
 	private Quaternion tq;
 	private bool fly;
 	private float ddd, dddxy;
+	private float inWaterSpeed = 1;
 
 	public bool iNeed;
 	
@@ -111,6 +112,8 @@ public class BotController : MonoBehaviour {
 	}
 	
 	public void InWaterUpdate(float speed) {
+		inWaterSpeed = speed;
+		animator.speed = speed;
 	}
 	
 	IEnumerator EndAttackAnimation () {
@@ -126,7 +129,7 @@ public class BotController : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (gm.gameState == GameManager.GameState.playing) {
+		if (gm.gameState == GameManager.GameState.Play) {
 			if (!isded) {
 				if (healthCurrent > 0) {
 					if (!wasPunched) {
@@ -137,13 +140,13 @@ public class BotController : MonoBehaviour {
 							// Turn by turnSpeed degrees per second around Y only; pitch and roll
 							// are reset to zero each frame.
 							transform.rotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime , 0);
-							if (!moveback) transform.position += transform.forward * runSpeed * 5 * Time.deltaTime;
-							else transform.position -= transform.forward * runSpeed * 5 * Time.deltaTime;
+							if (!moveback) transform.position += transform.forward * runSpeed * 5 * inWaterSpeed * Time.deltaTime;
+							else transform.position -= transform.forward * runSpeed * 5 * inWaterSpeed * Time.deltaTime;
 						}
 						else if (state == AWALK) {
 							transform.rotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime , 0);
-							if (!moveback) transform.position += transform.forward * runSpeed * 3 * Time.deltaTime;
-							else transform.position -= transform.forward * runSpeed * 3 * Time.deltaTime;
+							if (!moveback) transform.position += transform.forward * runSpeed * 3 * inWaterSpeed * Time.deltaTime;
+							else transform.position -= transform.forward * runSpeed * 3 * inWaterSpeed * Time.deltaTime;
 						}
 						
 						// Rolls once every 12 frames. Random.Range(int, int) excludes the upper

@@ -65,8 +65,7 @@ public class CustomizeController : MonoBehaviour {
 	
 	public void UpdateHat(int select) {
 		selectedHat = select;
-		// Index 0 is never hidden, so hat 0 stays active alongside any other selection.
-		for(int i = 1; i < availableHats.Length; i++) {
+		for(int i = 0; i < availableHats.Length; i++) {
 			availableHats[i].SetActive(false);
 		}
 		availableHats[selectedHat].SetActive(true);

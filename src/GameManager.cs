@@ -282,15 +282,20 @@ public class GameManager : MonoBehaviour
     }
     public void RecurrectPlayer()
     {
+        screenLose.SetActive(false);
+        screenGame.SetActive(true);
+        joystick.SetActive(true);
+        ChangeState("Play");
+        PlayerController.instance.resurrection();
     }
     /// <summary>
-    /// LevelCurrent stops growing at 18 here, while Win increments it with no cap.
+    /// Opens the level that Win saved, no higher than 18.
     /// </summary>
     public void LevelNext()
     {
-        if (playerInfo.LevelCurrent != 18)
+        if (playerInfo.LevelCurrent > 18)
         {
-            playerInfo.LevelCurrent++;
+            playerInfo.LevelCurrent = 18;
         }
         SavePlayerData();   //Сохраняем
 
@@ -332,8 +337,8 @@ public class GameManager : MonoBehaviour
     }
     public bool Buy(int price)
     {
-        // Currency must be strictly greater than the price; a balance equal to the price fails.
-        if(playerInfo.xpCurrency > price)
+        // A balance equal to the price is enough, as for every other purchase.
+        if(playerInfo.xpCurrency >= price)
         {
             playerInfo.xpCurrency -= price;
             SavePlayerData();
@@ -526,7 +531,7 @@ public class GameManager : MonoBehaviour
         playerInfo.PENERGY = PlayerPrefs.GetInt("PENERGY", 50);
         tutor = PlayerPrefs.GetInt("tutor", 0);
         //Loading shop-items
-        int jb = PlayerPrefs.GetInt("jetpackBought", 1);
+        int jb = PlayerPrefs.GetInt("jetpackBought", 0);
         if (jb == 0)
         {
             playerInfo.jetpackBought = false;

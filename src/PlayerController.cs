@@ -761,6 +761,7 @@ public class PlayerController : MonoBehaviour
     {
         // Counts toward the oxygen missions; adds 20 oxygen and 15 health, clamped in Update.
         currentOxygen++;
+        GetComponent<MissionManager>().objectCurrent++;
         oxygenCurrent += 20;
         healthCurrent += 15;
         Destroy(oxygen);
@@ -1174,6 +1175,10 @@ public class PlayerController : MonoBehaviour
 
     public void FixedUpdate()
     {
+        if (slam)
+        {
+            RealPlayerController.instance.RaycastSlam();
+        }
     }
 
     private void UpdateMissionCheck()
@@ -1412,11 +1417,12 @@ public class PlayerController : MonoBehaviour
 
     public void resurrection()
     {
+        StartCoroutine(death());
     }
 
     void Update()
     {
-        if (gm.gameState == GameManager.E_GameState.PLAYING)
+        if (gm.gameState == GameManager.GameState.Play)
         {            
             // Movement only runs while the game state is PLAYING; bars, clamps and the death check
             // run in every state.
@@ -1502,9 +1508,10 @@ public class PlayerController : MonoBehaviour
             rageCurrent = rageMax;
         }
 
-        if (gm.gameState == GameManager.E_GameState.PLAYING)
+        if (gm.gameState == GameManager.GameState.Play)
         {
             UpdateStats();
+            AnimalEvents();
             AnimUpdate();
             UpdateMissionCheck();
             UpdateDebug();

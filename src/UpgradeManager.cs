@@ -117,8 +117,8 @@ public class UpgradeManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Runs every frame. The Heal entry shows as open from player level 4.
-        if (GetComponent<GameManager>().playerInfo.PLEVEL >= 4)
+        // Runs every frame. The Heal entry shows as open from player level 5, when it can be bought.
+        if (GetComponent<GameManager>().playerInfo.PLEVEL >= 5)
         {
             btnHealOpen.SetActive(true);
             btnHealClose.SetActive(false);

@@ -128,6 +128,18 @@ public class neutralToAlly : MonoBehaviour {
 			
 				print ("New ally!");
 			}
+            // With a female ally in reach the same button makes a calf beside her.
+            if (allyLover != null) {
+                Instantiate(hChild, allyLover.transform.position + allyLover.transform.right * 2, allyLover.transform.rotation);
+                allyLover.GetComponent<allyScript>().iFuckedWithYou = true;
+                plGm.GetComponent<GameManager>().playerInfo.childAmount -= 1;
+                plGm.GetComponent<GameManager>().playerInfo.MyChildren += 1;
+                btnGetAlly.SetActive(false);
+                btnGetChild.SetActive(false);
+                fadeToSex.GetComponent<Image>().enabled = true;
+                fadeToSex.StartFade();
+                StartCoroutine(fade());
+            }
         }
 	IEnumerator fade(){
 		yield return new WaitForSeconds(2);
