@@ -94,7 +94,8 @@ namespace Example
             Serialized(follow, "rotationDamping", 3f);
             camera.Add<DayAndNight>();
             camera.Add<Optimizer>(o => { o.on = true; o.sqrDist = 150 * 150; o.steps = 2; o.gtag = "tree"; });
-            for (int i = 0; i < 3; i++) Make("Tree" + i).At(40 * i, 0, 30).tag = "tree";
+            float[] treeDistances = { 30, 60, 300 };
+            for (int i = 0; i < 3; i++) Make("Tree" + i).At(10, 0, treeDistances[i]).tag = "tree";
 
             var radarCam = Make("RadarCamera").At(0, 60, 0);
             radarCam.Add<Camera>();
@@ -295,7 +296,7 @@ namespace Example
             Button("Jump", game.transform, pc, "PlayerJump");
             pc.btnFood = Button("Food", game.transform, pc, "PlayerFood");
             pc.btnFood.SetActive(false);
-            pc.btnWater = Button("Water", game.transform, pc, "PlayerFood");
+            pc.btnWater = Button("Drink", game.transform, pc, "PlayerFood");
             pc.btnWater.SetActive(false);
             pc.oxygenButton = Button("TakeOxygen", game.transform, pc, "TakeOxygen");
             pc.oxygenButton.SetActive(false);
