@@ -1424,7 +1424,7 @@ public class PlayerController : MonoBehaviour
     {
         if (gm.gameState == GameManager.GameState.Play)
         {            
-            // Movement only runs while the game state is PLAYING; bars, clamps and the death check
+            // Movement only runs while the game state is Play; bars, clamps and the death check
             // run in every state.
             UpdateMovement();
             // Above 90 rage both cooldowns run at half their multiplier, matching the double

@@ -110,7 +110,7 @@ public class neutralToAlly : MonoBehaviour {
 
     /// <summary>
     /// Converts the stored neutral: retags it ally, enables its SphereCollider, and moves one
-    /// charge from allyAmount to MyAlly.
+    /// charge from allyAmount to MyAlly. With a female ally stored instead, makes a calf beside her.
     /// </summary>
     public void GetOverHere(){
 			if(ally != null && plGm.GetComponent<GameManager>().playerInfo.allyAmount >= 1){
@@ -128,7 +128,6 @@ public class neutralToAlly : MonoBehaviour {
 			
 				print ("New ally!");
 			}
-            // With a female ally in reach the same button makes a calf beside her.
             if (allyLover != null) {
                 Instantiate(hChild, allyLover.transform.position + allyLover.transform.right * 2, allyLover.transform.rotation);
                 allyLover.GetComponent<allyScript>().iFuckedWithYou = true;
