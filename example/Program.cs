@@ -16,7 +16,17 @@ namespace Example
             Host.Load("menu");
             Host.Frame(1f / 60);
             string line;
-            while ((line = Console.ReadLine()) != null && Run(line)) { }
+            while ((line = Console.ReadLine()) != null)
+            {
+                try
+                {
+                    if (!Run(line)) break;
+                }
+                catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+                {
+                    Console.WriteLine("Bad command: " + line);
+                }
+            }
             Host.Quit();
         }
 
@@ -37,7 +47,8 @@ namespace Example
                     else button.onClick.Invoke();
                     break;
                 case "joy":
-                    GameManager.instance.SetJoy(new Vector2(F(w[1]), F(w[2])));
+                    if (GameObject.Find("Single Joystick") == null) Console.WriteLine("No active joystick");
+                    else GameManager.instance.SetJoy(new Vector2(F(w[1]), F(w[2])));
                     break;
                 case "touch":
                 case "part":
