@@ -51,7 +51,7 @@ namespace Example
             var horseView = new Material { name = "horseView" };
 
             // Prefabs: assets that scripts instantiate.
-            var oxygen = Host.Prefab(Oxygen("Oxygen", null));
+            var oxygen = Host.Prefab(Oxygen());
             for (int k = 1; k <= 6; k++) Host.Resource("Prefabs/Alien-" + k, Host.Prefab(Alien("Alien-" + k, k)));
             var slam = Make("SlamObject").Box(8, 4, 8, true);
             slam.Add<SlamObject>();
@@ -115,9 +115,9 @@ namespace Example
 
             Cow("Cow1", false, false).At(6, 0, 6);
             Cow("Cow2", true, false).At(-6, 0, 6);
-            Oxygen("Oxygen", null).At(3, 0, 8);
-            Oxygen("Oxygen", null).At(-3, 0, 8);
-            Oxygen("Oxygen", null).At(0, 0, 12);
+            Oxygen().At(3, 0, 8);
+            Oxygen().At(-3, 0, 8);
+            Oxygen().At(0, 0, 12);
 
             var preview = Make("CustomizePreview").At(0, -20, 0);
             var customize = preview.Add<CustomizeController>();
@@ -143,9 +143,9 @@ namespace Example
             }
         }
 
-        static GameObject Oxygen(string name, Transform parent)
+        static GameObject Oxygen()
         {
-            var g = Make(name, parent);
+            var g = Make("Oxygen");
             g.Add<SphereCollider>(s => { s.isTrigger = true; s.radius = 1; });
             g.Add<OxygenBehaviour>();
             return g;
