@@ -370,23 +370,22 @@ namespace Example
             mm.misBtn = Plain("MissionButton", menu.transform);
             Button("MoreGames", menu.transform, gm, "OpenGameURL", GameURL);
 
+            // A shop of hats or trails: browse, buy the previewed item or select an owned one, close.
+            (GameObject buy, GameObject select) Shop(GameObject panel, string item)
+            {
+                Button("Next" + item, panel.transform, gm, "Next" + item);
+                Button("Prev" + item, panel.transform, gm, "Prev" + item);
+                var buy = Button("Buy" + item, panel.transform, gm, "Buy" + item, 0);
+                buy.SetActive(false);
+                panel.transform.Find("Close" + panel.name).gameObject.Also(gm, "Close" + item + "Shop");
+                return (buy, Button("Select" + item, panel.transform, gm, "Select" + item));
+            }
             var hats = Window("HatsShop");
             hats.Add<HatsShopController>(h => h.price = Label("HatPrice", hats.transform));
-            Button("NextHat", hats.transform, gm, "NextHat");
-            Button("PrevHat", hats.transform, gm, "PrevHat");
-            gm.hatsBuyButton = Button("BuyHat", hats.transform, gm, "BuyHat", 0);
-            gm.hatsBuyButton.SetActive(false);
-            gm.hatsSelectButton = Button("SelectHat", hats.transform, gm, "SelectHat");
-            hats.transform.Find("CloseHatsShop").gameObject.Also(gm, "CloseHatShop");
-
+            (gm.hatsBuyButton, gm.hatsSelectButton) = Shop(hats, "Hat");
             var trails = Window("TrailsShop");
             trails.Add<TrailsShopController>(t => t.price = Label("TrailPrice", trails.transform));
-            Button("NextTrail", trails.transform, gm, "NextTrail");
-            Button("PrevTrail", trails.transform, gm, "PrevTrail");
-            gm.trailsBuyButton = Button("BuyTrail", trails.transform, gm, "BuyTrail", 0);
-            gm.trailsBuyButton.SetActive(false);
-            gm.trailsSelectButton = Button("SelectTrail", trails.transform, gm, "SelectTrail");
-            trails.transform.Find("CloseTrailsShop").gameObject.Also(gm, "CloseTrailShop");
+            (gm.trailsBuyButton, gm.trailsSelectButton) = Shop(trails, "Trail");
             gm.trailsShopLock = Picture("TrailsShopLock", menu.transform.Find("TrailsShopButton")).gameObject;
             gm.btnBuyJetpack = Button("BuyJetpack", menu.transform, gm, "BuyJetpack");
 
