@@ -443,8 +443,10 @@ namespace Example
             um.SkillsCostIcons = Enumerable.Range(0, 4).Select(i => Mark("SkillCostIcon" + i)).ToArray();
             um.SkillsReleaseIcons = Enumerable.Range(0, 4).Select(i => Mark("SkillOwned" + i, false)).ToArray();
 
+            // The skill menu wakes with the stage, after GameManager has loaded, and applies the saved skills.
             var points = Window("SkillPoints");
-            var sp = points.Add<SP_upgradeMenu>();
+            var sp = root.Add<SP_upgradeMenu>();
+            menu.transform.Find("SkillPointsButton").gameObject.Also(sp, "UpdateWindow");
             gm.sp = sp;
             sp.Text_AvailableSkillPoints = Label("AvailableSP", points.transform);
             Button Skill(int index, string name, out Text cost, out Image bar)

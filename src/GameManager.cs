@@ -200,6 +200,7 @@ public class GameManager : MonoBehaviour
             selectedSkin = number;
             tempSelectedSkin = number;
             CustomizeController.instance.UpdateSkin(number);
+            PlayerPrefs.SetInt("selectedSkin", selectedSkin);
         }
         else
         {
@@ -233,7 +234,7 @@ public class GameManager : MonoBehaviour
                 if (pauseCount >= 3)
                 {
                     pauseCount = 0;
-                    PlayerController.instance.lastAds = Time.time;
+                    PlayerController.instance.lastAds = Time.timeSinceLevelLoad;
                     gb.ShowNow();
                 }
                 break;
@@ -289,14 +290,10 @@ public class GameManager : MonoBehaviour
         PlayerController.instance.resurrection();
     }
     /// <summary>
-    /// Opens the level that Win saved, no higher than 18.
+    /// Opens the level that Win saved.
     /// </summary>
     public void LevelNext()
     {
-        if (playerInfo.LevelCurrent > 18)
-        {
-            playerInfo.LevelCurrent = 18;
-        }
         SavePlayerData();   //Сохраняем
 
         // Stages alternate: any scene other than moon loads moon.
@@ -319,9 +316,13 @@ public class GameManager : MonoBehaviour
     public void Win()
     {
 
-        // LevelCurrent is raised before saving so the next stage opens at the following level.
+        // LevelCurrent is raised before saving, no higher than 18, so the next stage opens at the
+        // following level.
         playerInfo.LevelEnded = playerInfo.LevelCurrent;    //Присваеваем выполненному уровню значение текущего
-        playerInfo.LevelCurrent++;                          //Прибавляем к игровому текущий уровень
+        if (playerInfo.LevelCurrent < 18)
+        {
+            playerInfo.LevelCurrent++;                      //Прибавляем к игровому текущий уровень
+        }
         SavePlayerData();                                   //Сохраняем
         gameState = GameState.Win;                          //Меняем состояние игровое на выигрышное
         Time.timeScale = 0;                                 //Ставим паузу
@@ -330,7 +331,7 @@ public class GameManager : MonoBehaviour
         screenWin.SetActive(true);                          //Влючаем экран выигрыша в иерархии
         // The saved timer is kept inside 0–180 seconds by taking the remainder.
         PlayerPrefs.SetFloat("ADS_Timer", Time.time % 180); //set new global ad timer
-        PlayerController.instance.lastAds = Time.time; // меняем таймер рекламы в геймплее, чтобы реклама была только в окнах
+        PlayerController.instance.lastAds = Time.timeSinceLevelLoad; // меняем таймер рекламы в геймплее, чтобы реклама была только в окнах
         gb.ShowNow();
         
 
@@ -504,7 +505,7 @@ public class GameManager : MonoBehaviour
         screenGame.SetActive(false);
         screenLose.SetActive(true); //Включаем окно поражения
         // The ad timer is reset so gameplay ads are not shown on top of the lose screen.
-        PlayerController.instance.lastAds = Time.time; // меняем таймер рекламы в геймплее, чтобы реклама была только в окнах
+        PlayerController.instance.lastAds = Time.timeSinceLevelLoad; // меняем таймер рекламы в геймплее, чтобы реклама была только в окнах
         gb.ShowNow();
     }
     public void LoadPlayerData()

@@ -30,7 +30,7 @@ public class MissionManager : MonoBehaviour
         misText.text = "Mission doesn't exist";
         misProgress.text = "?/?";
         misCountText.text = "0";
-        misBtn.GetComponent<Button>().onClick.AddListener(() => { GetMission(Random.Range(1, 3), "aliens"); });
+        misBtn.GetComponent<Button>().onClick.AddListener(() => { GetMission(0, "aliens"); GetMission(Random.Range(1, 3), "aliens"); });
     }
 
     // Update is called once per frame

@@ -563,7 +563,6 @@ public class PlayerController : MonoBehaviour
     public void InWaterUpdate(float speed)
     {
         inWaterMultiply = speed;
-        runSpeed_multiplier = speed;
     }
 
     private float lastKilledAlienTime;
@@ -865,7 +864,7 @@ public class PlayerController : MonoBehaviour
         {
             // maxspeed holds the inspector runSpeed captured in FindPlayer, so this does not
             // compound; with a multiplier of 1 the speed is maxspeed + 5.
-            runSpeed = 100 * runSpeed_multiplier / 20 + maxspeed;
+            runSpeed = 100 * runSpeed_multiplier * inWaterMultiply / 20 + maxspeed;
 
             if (player.transform.position.y > maxHeight)
             {
@@ -1474,15 +1473,6 @@ public class PlayerController : MonoBehaviour
             speedFocus = 1f;
             speedTimer = 0;
         }
-        if (speedTimer > 0f)
-        {
-            speedTimer -= Time.deltaTime;
-        }
-        else
-        {
-            speedTimer = 0f;
-            speedFocus = 1f;
-        }
 
         // Bars are filled before the clamps below, so a stat raised above its maximum this frame
         // is capped on the next line.
@@ -1528,7 +1518,7 @@ public class PlayerController : MonoBehaviour
 
         if (canShow)
         {
-            lastAds = Time.time;
+            lastAds = Time.timeSinceLevelLoad;
             lanridor.ShowNow();
         }
     }

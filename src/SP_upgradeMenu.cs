@@ -121,13 +121,13 @@ public class SP_upgradeMenu: MonoBehaviour {
 		// 3 costs 3 points.
 		PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key) + 1);
 		PlayerPrefs.SetInt("AvailableSkillPoints", PlayerPrefs.GetInt("AvailableSkillPoints") - PlayerPrefs.GetInt(key));
+		if(index == 3) {
+			gameManager.playerInfo.allyAmount ++;
+		}
 		// Refresh runs after the save so buttons and multipliers use the new values.
 		UpdateWindow();
 		UpdateStatsInOtherScripts();
 		
-		if(index == 3) {
-			gameManager.playerInfo.allyAmount ++;
-		}
 		FindObjectOfType<LANRIDORFlurry> ().pSetEventKeyVal("Player upgraded skill",""+index);
 
 	}

@@ -19,9 +19,12 @@ public class viewBuy : MonoBehaviour {
     public GameObject MyCoin;
 	// Use this for initialization
 	void Start () {
-        // PlayerPrefs key "CustomSkinCoin"+id marks a bought skin, so its price coin stays hidden.
-        if(PlayerPrefs.HasKey("CustomSkinCoin"+id))
+        // PlayerPrefs key "CustomSkinCoin"+id marks a bought skin, so its price coin stays hidden and
+        // it is applied free.
+        if(PlayerPrefs.HasKey("CustomSkinCoin"+id)) {
         MyCoin.SetActive(false);
+        bought[id] = true;
+        }
 	}
 	
 	// Update is called once per frame
@@ -33,8 +36,7 @@ public class viewBuy : MonoBehaviour {
 	/// </summary>
 	public void buyTexture () {
 		if (bought [id] == false) {
-			if(gm.playerInfo.xpCurrency >= textureCount[id]){
-			gm.playerInfo.xpCurrency-= textureCount[id];
+			if(gm.Buy(textureCount[id])){
 			horseView.mainTexture = textureArray[id];
 			bought[id] = true;
             MyCoin.SetActive(false);
@@ -49,8 +51,7 @@ public class viewBuy : MonoBehaviour {
 		// Charges only when the picked colour differs from the current one; picking the same
 		// colour costs nothing.
 		if (colorPicker.color != horseView.color) {
-			if(gm.playerInfo.xpCurrency >= colorCount){
-            gm.playerInfo.xpCurrency-= colorCount;
+			if(gm.Buy(colorCount)){
             horseView.color = colorPicker.color;
                 gm.GetComponent<PlayerController>().currentColor++;
             }

@@ -104,8 +104,12 @@ namespace Tests
                 Count(needed[level - 1]);
                 Play("wait 0.02");
                 Assert.True(Shown("ScreenWin"), "level " + level);
-                Assert.Equal(level + 1, PlayerPrefs.GetInt("LevelCurrent"));
+                Assert.Equal(System.Math.Min(level + 1, 18), PlayerPrefs.GetInt("LevelCurrent"));
             }
+            Play("click Levels", "wait 0.1");
+            Assert.True(Shown("lvls") && !Shown("modes"));
+            Play("click Level18", "wait 0.1", "click Pause", "click Menu", "wait 0.1");
+            Assert.True(Shown("modes") && !Shown("lvls"));
         }
 
         [Fact]
@@ -166,13 +170,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AdAfterThreeMinutesWithoutAHit()
+        public void AdAfterThreeMinutesWithoutAHitOrAnAd()
         {
-            Stage();
+            Stage(0, ("foodLvl", 10));
+            Play("wait 30", "click Pause", "click Restart", "wait 0.1");
+            for (int i = 0; i < 3; i++) Play("click Pause", "click Resume");
             Play("wait 170");
-            Assert.Equal(0, Gm.gb.shown);
-            Play("wait 11");
             Assert.Equal(1, Gm.gb.shown);
+            Play("wait 11");
+            Assert.Equal(2, Gm.gb.shown);
+            Play("wait 181");
+            Assert.Equal(3, Gm.gb.shown);
         }
 
         [Fact]

@@ -85,7 +85,10 @@ namespace Tests
             Pc.energyCurrent = 10;
             Pc.rageCurrent = 20;
             Pc.PlayerRun();
+            Play("wait 4.9");
             Assert.Equal(2, Pc.speedFocus);
+            Play("wait 0.2");
+            Assert.Equal(1, Pc.speedFocus);
         }
 
         [Fact]
@@ -257,6 +260,11 @@ namespace Tests
             Assert.Equal("food", alien.tag);
             Play("touch Player/airChecker Ground", "click Jetpack", "wait 0.05");
             Assert.True(Shown("Attack") && !Shown("Slam"));
+            Play("click Jetpack", "joy 0 1", "wait 1", "part Player/airChecker Ground", "joy 0 0", "wait 3", "click Slam", "wait 0.5", "touch Player Ground", "wait 0.05");
+            alien = Object.FindObjectsOfType<BotController>().First(b => b.CompareTag("Animal"));
+            Host.Touch(GameObject.Find("SlamObject(Clone)"), alien.gameObject);
+            Play("wait 0.05");
+            Assert.Equal(2, Pc.currentSlamKilledAliens);
         }
     }
 }

@@ -30,6 +30,9 @@ namespace Tests
             Assert.True(CustomizeController.instance.availableHats[1].activeSelf);
             Assert.True(Shown("Single Joystick") && Camera.main.GetComponent<SmoothFollow>().enabled);
             Assert.Equal(1, Time.timeScale);
+            Play("click HatsShopButton", "wait 0.2");
+            Assert.False(Shown("Single Joystick") || Camera.main.GetComponent<SmoothFollow>().enabled);
+            Assert.True((Camera.main.transform.position - GameObject.Find("hatsShopCam").transform.position).magnitude < 10);
         }
 
         [Fact]
@@ -63,20 +66,25 @@ namespace Tests
             Play("click Skin2");
             Assert.Equal(1, Gm.selectedSkin);
             Play("click Skin0");
-            Assert.Equal(0, Gm.selectedSkin);
+            Assert.Equal(0, PlayerPrefs.GetInt("selectedSkin"));
 
             Gm.playerInfo.xpCurrency = 900;
             var view = Object.FindObjectOfType<viewBuy>();
             Play("click BuyTexture");
             Assert.Same(view.textureArray[0], view.horseView.mainTexture);
             Assert.False(Shown("CustomSkinCoin"));
+            Assert.Equal(200, PlayerPrefs.GetInt("xpCurrency"));
             Play("click BuyColor");
-            Assert.Equal(0, Gm.playerInfo.xpCurrency);
+            Assert.Equal(0, PlayerPrefs.GetInt("xpCurrency"));
             Assert.Equal(view.colorPicker.color, view.horseView.color);
             view.colorPicker.color = Color.green;
             Play("click ResetColor");
             Assert.Equal(view.horseView.color, view.colorPicker.color);
             Assert.Equal(view.horseView.color, view.cP.color);
+            Play("click CloseSkins", "click Pause", "click Restart", "wait 0.1", "click SkinsButton", "wait 0.05", "click BuyTexture");
+            view = Object.FindObjectOfType<viewBuy>();
+            Assert.Same(view.textureArray[0], view.horseView.mainTexture);
+            Assert.Equal(0, Gm.playerInfo.xpCurrency);
         }
 
         [Fact]
@@ -148,8 +156,15 @@ namespace Tests
             Play("click LevelUp", "click Reward");
             Assert.Equal(500, PlayerPrefs.GetInt("xpCurrency"));
             Play("click UpgradeHerd");
-            Assert.Equal(1, Gm.playerInfo.allyAmount);
+            Assert.Equal(1, PlayerPrefs.GetInt("allyAmount"));
             Assert.Equal("1", TextOf("HerdMax"));
+
+            Play("click CloseSkillPoints");
+            Gm.playerInfo.XP = 5000;
+            Play("wait 0.05", "click SkillPointsButton");
+            Assert.Equal("Available Skill Points (SP): 1", TextOf("AvailableSP"));
+            Play("click UpgradeSpeed", "click CloseSkillPoints", "click Pause", "click Restart", "wait 0.1", "joy 0 1", "wait 1");
+            Assert.InRange(Player.transform.position.z, 15.5f, 16);
         }
     }
 }

@@ -53,28 +53,36 @@ namespace Tests
             Assert.Equal("No task", TextOf("MissionText"));
             Assert.Equal(coins + missions.misCount, Gm.playerInfo.xpCurrency);
             Assert.Equal(xp + missions.misCount, Gm.playerInfo.XP);
+            Kill(Alien());
+            Play("touch Player Oxygen", "wait 0.05", "click TakeOxygen", "click MissionButton", "wait 0.02");
+            Assert.StartsWith("0/", TextOf("MissionProgress"));
         }
 
         [Fact]
         public void WaterSlowsTheCowAlliesAndAliens()
         {
-            Stage();
-            Play("touch Player/WaterExtrusion Water", "joy 0 0.5", "wait 1");
-            float inWater = Player.transform.position.z;
-            Play("part Player/WaterExtrusion Water", "wait 1");
-            Assert.Equal(inWater * 10 / 7.5f, Player.transform.position.z - inWater, 1);
-
+            Stage(0, ("Skill_1_lvl", 5));
             var alien = Alien();
-            alien.transform.rotation = Quaternion.identity;
-            Host.Touch(alien.transform.Find("WaterExtrusion").gameObject, GameObject.Find("Water"));
-            Play("wait 0.05");
-            float z = alien.transform.position.z;
-            Play("wait 1");
-            float slow = alien.transform.position.z - z;
-            Host.Part(alien.transform.Find("WaterExtrusion").gameObject, GameObject.Find("Water"));
-            z = alien.transform.position.z;
-            Play("wait 1");
-            Assert.Equal(2 * slow, alien.transform.position.z - z, 2);
+            var extrusion = alien.transform.Find("WaterExtrusion").gameObject;
+            Host.Touch(extrusion, GameObject.Find("Water"));
+            // Aliens reroll their gait every 12th frame: both steps are taken between two rolls.
+            do Host.Frame(1f / 60); while (Time.frameCount % 12 != 0);
+            var at = alien.transform.position;
+            Host.Frame(1f / 60);
+            float slow = (alien.transform.position - at).magnitude;
+            Host.Part(extrusion, GameObject.Find("Water"));
+            at = alien.transform.position;
+            Host.Frame(1f / 60);
+            Assert.True(slow > 0);
+            Assert.Equal(2 * slow, (alien.transform.position - at).magnitude, 4);
+
+            Play("joy 0 0.5", "wait 1");
+            float dry = Player.transform.position.z;
+            Play("touch Player/WaterExtrusion Water", "wait 1");
+            float inWater = Player.transform.position.z - dry;
+            Play("part Player/WaterExtrusion Water", "wait 1");
+            Assert.Equal(dry, Player.transform.position.z - dry - inWater, 1);
+            Assert.Equal(dry * 8.75f / 12.5f, inWater, 1);
 
             Host.Touch(GameObject.Find("Cow1/WaterExtrusion"), GameObject.Find("Water"));
             Play("wait 0.05");
