@@ -22,8 +22,8 @@ public class viewBuy : MonoBehaviour {
         // PlayerPrefs key "CustomSkinCoin"+id marks a bought skin, so its price coin stays hidden and
         // it is applied free.
         if(PlayerPrefs.HasKey("CustomSkinCoin"+id)) {
-        MyCoin.SetActive(false);
-        bought[id] = true;
+            MyCoin.SetActive(false);
+            bought[id] = true;
         }
 	}
 	
