@@ -44,10 +44,9 @@ public class CustomizeController : MonoBehaviour {
 		}
 		
 		if(randomizate) {
-			// Random.value can be 1, which would give an index equal to the array length.
-			UpdateHat((int)(Random.value*availableHats.Length));
-			UpdateSkin((int)(Random.value*textures.Length));
-			UpdateTrail((int)(Random.value*availableTrails.Length));
+			UpdateHat(Random.Range(0, availableHats.Length));
+			UpdateSkin(Random.Range(0, textures.Length));
+			UpdateTrail(Random.Range(0, availableTrails.Length));
 		}
 		
 		

@@ -122,6 +122,7 @@ public class GameManager : MonoBehaviour
     }
     IEnumerator CheckFPS()
     {
+        lastFrameCount = Time.frameCount;
         yield return new WaitForSeconds(5.0f);
         // Compares frames rendered in the first five seconds against 100, so below about 20 fps on
         // average the draw distance is cut.
@@ -163,8 +164,11 @@ public class GameManager : MonoBehaviour
         CustomizeController.instance.UpdateSkin(selectedSkin);
         CustomizeController.instance.UpdateTrail(selectedTrail);
         CustomizeController.instance.availableTrails[selectedTrail].SetActive(false);
-        // This sets Play even when LoadPlayerData paused for the tutorial.
-        ChangeState("Play");
+        // The pause that LoadPlayerData set for the tutorial stays until the tutorial is closed.
+        if (tutor != 0)
+        {
+            ChangeState("Play");
+        }
 
         if (playerInfo.jetpackBought)
         {
@@ -433,15 +437,13 @@ public class GameManager : MonoBehaviour
             SelectTrail();
             trailsBuyButton.SetActive(false);
             trailsSelectButton.SetActive(true);
-            PlayerController.instance.currentRocketTrailType++;
             SavePlayerData();
         }
     }
     public void SelectTrail()
     {
         selectedTrail = tempSelectedTrail;
-        // With SelectTrail called from BuyTrail, one purchase raises currentRocketTrailType by
-        // two.
+        // Each selection counts one change of trail, including the one that BuyTrail makes.
         PlayerController.instance.currentRocketTrailType++;
         PlayerPrefs.SetInt("selectedTrail", selectedTrail);
     }
@@ -576,7 +578,7 @@ public class GameManager : MonoBehaviour
 
         // Each skill level adds 10%, and a Horn value of 1 doubles the result; Skill_0_lvl 3 with
         // Horn 1 gives 1.3 × 2 = 2.6.
-        GetComponent<PlayerController>().dmg_multiplier = (1f + PlayerPrefs.GetInt("Skill_0_lvl", 0) / 10f) * (1 + PlayerPrefs.GetInt("Horn", 0));
+        GetComponent<PlayerController>().dmg_multiplier = (1f + PlayerPrefs.GetInt("Skill_0_lvl", 0) / 10f) * (1 + PlayerPrefs.GetInt("horn", 0));
     }
 
     void LoadTrails()

@@ -29,7 +29,7 @@ public class Optimizer : MonoBehaviour
 
     void Update()
     {
-        if (on) {
+        if (on && g.Length > 0) {
             // Checks only `steps` objects per frame, round-robin, to spread the cost. x starts at
             // 0 and is bumped before use, so the first pass begins at index 1.
             for (var i = 1; i <= steps; i++) {

@@ -103,8 +103,10 @@ public class RealPlayerController : MonoBehaviour
         {
             // Nothing found below: cast upward and lift the player one unit above that surface.
             r = new Ray(transform.position, Vector3.up);
-            Physics.Raycast(r, out hit, Mathf.Infinity, 4096);
-            transform.position = hit.point + Vector3.up;
+            if (Physics.Raycast(r, out hit, Mathf.Infinity, 4096))
+            {
+                transform.position = hit.point + Vector3.up;
+            }
         }
         if (hit.collider != null)
         {

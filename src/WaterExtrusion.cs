@@ -69,8 +69,13 @@ public class WaterExtrusion : MonoBehaviour
                     break;
             }
 
-            // Seeded with the entry height, then refined to the surface by the coroutine.
+            // Seeded with the entry height, then refined to the surface by the coroutine. A sampling
+            // left running from an overlapping water volume is stopped first.
             yPos = transform.position.y;
+            if (currentCoroutine != null)
+            {
+                StopCoroutine(currentCoroutine);
+            }
             currentCoroutine = StartCoroutine(CheckWaterLevel());
 
         }
@@ -130,10 +135,12 @@ public class WaterExtrusion : MonoBehaviour
     {
         while (true)
         {
-            // The ray covers 2 above to 1 below on the Water layer only. A miss leaves the default
-            // point, so yPos becomes 0.
-            Physics.Raycast(transform.position + Vector3.up * 2f, Vector3.down, out RaycastHit raycast, 3f, 1 << LayerMask.NameToLayer("Water"));
-            yPos = raycast.point.y;
+            // The ray covers 2 above to 1 below on the Water layer only. A miss keeps the last
+            // surface height.
+            if (Physics.Raycast(transform.position + Vector3.up * 2f, Vector3.down, out RaycastHit raycast, 3f, 1 << LayerMask.NameToLayer("Water")))
+            {
+                yPos = raycast.point.y;
+            }
             yield return new WaitForSeconds(0.2f);
         }
     }

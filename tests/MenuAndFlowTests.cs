@@ -51,6 +51,7 @@ namespace Tests
             Assert.True(Shown("Tutorial"));
             Play("joy 0 1", "wait 1");
             Assert.Equal(0, Time.timeScale);
+            Assert.Equal(GameManager.GameState.Pause, Gm.gameState);
             Assert.Equal(0, Player.transform.position.z);
 
             Play("click TutorialOK", "wait 1");

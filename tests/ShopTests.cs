@@ -46,7 +46,7 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("boughtTrail_1"));
             Assert.Equal(1, Gm.selectedTrail);
             Assert.True(Shown("SelectTrail"));
-            Assert.Equal(2, Pc.currentRocketTrailType);
+            Assert.Equal(1, Pc.currentRocketTrailType);
             Play("click PrevTrail", "click CloseTrailsShop");
             Assert.Equal(1, CustomizeController.instance.selectedJetpackTrail);
         }
@@ -90,12 +90,13 @@ namespace Tests
         [Fact]
         public void UpgradesRaiseTheStatWithRisingPricesUntilTheCap()
         {
-            Stage(0, ("xpCurrency", 149));
+            Stage(0, ("xpCurrency", 149), ("horn", 1));
             Play("click UpgradesButton", "wait 0.05");
             Assert.Equal("50", TextOf("hpPrice"));
             Play("click hpButtonUpgrade", "wait 0.05");
             Assert.Equal(200, Pc.healthMax);
             Assert.Equal(200, Pc.healthCurrent);
+            Assert.Equal(2, Pc.dmg_multiplier);
             Assert.Equal("100", TextOf("hpPrice"));
             Assert.Equal(0.1f, GameObject.Find("hpBar").GetComponent<Image>().fillAmount, 3);
             Play("click hpButtonUpgrade");

@@ -87,6 +87,16 @@ namespace Tests
             Host.Touch(GameObject.Find("Cow1/WaterExtrusion"), GameObject.Find("Water"));
             Play("wait 0.05");
             Assert.All(GameObject.Find("Cow1").GetComponent<allyScript>().anim.Cast<AnimationState>(), s => Assert.Equal(0.5f, s.speed));
+
+            // Sunk over 2 below the surface, the ray misses and the last surface height is kept.
+            GameObject.Find("Water").transform.position = new Vector3(20, 9.5f, 0);
+            alien.transform.position = new Vector3(20, 9.5f, 0);
+            Host.Touch(extrusion, GameObject.Find("Water"));
+            Play("wait 0.25");
+            Assert.Equal(10, extrusion.GetComponent<WaterExtrusion>().yPos, 3);
+            alien.transform.position = new Vector3(20, 5.5f, 0);
+            Play("wait 0.25");
+            Assert.Equal(10, extrusion.GetComponent<WaterExtrusion>().yPos, 3);
         }
 
         [Fact]
