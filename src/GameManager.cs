@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour
         CurrencyText.text = playerInfo.xpCurrency.ToString();
         // Each player level needs 250 more XP than the last; at PLEVEL 2 with 300 XP the bar is
         // 300 / 750 = 0.4.
-        xpBar.fillAmount = (float)playerInfo.XP / (float)(250 + playerInfo.PLEVEL * 250);
+        xpBar.fillAmount = (float)playerInfo.XP / (250 + playerInfo.PLEVEL * 250);
 
         if (gameState == GameState.Play)
         {

@@ -6,7 +6,7 @@ public class Init : MonoBehaviour {
 	
 	void Awake () {
 		foreach (GameObject g in prefs) {
-			GameObject go = Instantiate(g) as GameObject;
+			GameObject go = Instantiate(g);
 			// Keeps the prefab name so the copy loses the "(Clone)" suffix and can be found by
 			// name, as GameObject.Find("GameManager") and Find("FadeRed") do.
 			go.name = g.name;

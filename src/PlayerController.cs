@@ -1476,10 +1476,10 @@ public class PlayerController : MonoBehaviour
 
         // Bars are filled before the clamps below, so a stat raised above its maximum this frame
         // is capped on the next line.
-        barHealth.fillAmount = (float)healthCurrent / (float)healthMax;
-        barEnergy.fillAmount = (float)energyCurrent / (float)energyMax;
-        barFood.fillAmount = (float)oxygenCurrent / (float)oxygenMax;
-        barWater.fillAmount = (float)rageCurrent / (float)rageMax;
+        barHealth.fillAmount = (float)healthCurrent / healthMax;
+        barEnergy.fillAmount = (float)energyCurrent / energyMax;
+        barFood.fillAmount = (float)oxygenCurrent / oxygenMax;
+        barWater.fillAmount = (float)rageCurrent / rageMax;
 
         if (healthCurrent > healthMax)
         {

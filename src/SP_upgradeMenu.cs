@@ -65,10 +65,10 @@ public class SP_upgradeMenu: MonoBehaviour {
 		HerdMaxAmount.text = UpgradeLevel_Herd.ToString();
 		
 		// Image visuals to show the upgrade levels
-		Bar_Damage.fillAmount = ((float)UpgradeLevel_Damage / MAXUPGRADE);
-		Bar_Speed.fillAmount =  ((float)UpgradeLevel_Speed / MAXUPGRADE);
-		Bar_Dash.fillAmount = (float)UpgradeLevel_Dash / MAXUPGRADE;
-		Bar_Herd.fillAmount = (float)UpgradeLevel_Herd / MAXUPGRADE;
+		Bar_Damage.fillAmount = UpgradeLevel_Damage / MAXUPGRADE;
+		Bar_Speed.fillAmount = UpgradeLevel_Speed / MAXUPGRADE;
+		Bar_Dash.fillAmount = UpgradeLevel_Dash / MAXUPGRADE;
+		Bar_Herd.fillAmount = UpgradeLevel_Herd / MAXUPGRADE;
 		
 		// A button is enabled only when points strictly exceed the current level and the level is
 		// below 10, e.g. level 3 needs 4 or more points.

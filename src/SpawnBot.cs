@@ -118,7 +118,7 @@ public class SpawnBot : MonoBehaviour {
 				// 90 is a squared distance, about 9.5 units; a distance of 0.001 or less is
 				// ignored as the point itself.
 				if (md > 90f) {
-					g = Instantiate(Resources.Load("Prefabs/" + botToSpawn.NameInResources) as GameObject, transform.position + new Vector3(0, y,0 ), Quaternion.Euler(0, UnityEngine.Random.Range(0,359),0)) as GameObject;
+					g = Instantiate(Resources.Load("Prefabs/" + botToSpawn.NameInResources) as GameObject, transform.position + new Vector3(0, y,0 ), Quaternion.Euler(0, UnityEngine.Random.Range(0,359),0));
 					g.transform.SetParent(trBots);
 					g.name = botToSpawn.NameInResources;
 				}
@@ -144,7 +144,7 @@ public class SpawnBot : MonoBehaviour {
 			}
 			if (md > 5) {
 				Vector3 pos = transform.position;
-				g = Instantiate(Resources.Load("Prefabs/" + botToSpawn.NameInResources) as GameObject, pos, Quaternion.Euler(0, UnityEngine.Random.Range(0,359),0)) as GameObject;
+				g = Instantiate(Resources.Load("Prefabs/" + botToSpawn.NameInResources) as GameObject, pos, Quaternion.Euler(0, UnityEngine.Random.Range(0,359),0));
 				g.transform.SetParent(trBots);
 				g.name = botToSpawn.NameInResources;
 			}

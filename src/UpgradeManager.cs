@@ -98,7 +98,7 @@ public class UpgradeManager : MonoBehaviour
 
         // The factor is (1 + Skill_0_lvl / 10) times (1 + Horn). For example, 5 and 1 give 1.5 × 2
         // = 3.
-        GetComponent<PlayerController>().dmg_multiplier = (float)(1 + PlayerPrefs.GetInt("Skill_0_lvl") / 10f) * (1 +
+        GetComponent<PlayerController>().dmg_multiplier = (1 + PlayerPrefs.GetInt("Skill_0_lvl") / 10f) * (1 +
             PlayerPrefs.GetInt("horn", 0));
 
         PlayerPrefs.SetInt("skillHeal", skillHeal);
