@@ -109,11 +109,9 @@ public class MenuManager : MonoBehaviour
             PlayerPrefs.SetInt("MaxOpenLevel", load_max);
         }
 
-        string tempLocation;
-
         // Stages alternate on each menu visit: a last stage of mars, or none saved, picks moon
         // next.
-        tempLocation = PlayerPrefs.GetString("lastLocation", "mars");
+        string tempLocation = PlayerPrefs.GetString("lastLocation", "mars");
 
         if (tempLocation == "mars")
         {

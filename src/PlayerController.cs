@@ -158,17 +158,17 @@ public class PlayerController : MonoBehaviour
             if (gm.JoyPos.y > 0.8f)
             {
                 animstate = 1;
-                vel += base.transform.forward * (runSpeed * (3.0f / 2.0f)) * Time.deltaTime * gm.JoyPos.y * speedFocus;
+                vel += transform.forward * (runSpeed * (3.0f / 2.0f)) * Time.deltaTime * gm.JoyPos.y * speedFocus;
             }
             else if (gm.JoyPos.y < 0.8f && gm.JoyPos.y > 0f)
             {
                 animstate = 2;
-                vel += base.transform.forward * (runSpeed * 1f) * Time.deltaTime * gm.JoyPos.y * speedFocus / 1.5f;
+                vel += transform.forward * runSpeed * Time.deltaTime * gm.JoyPos.y * speedFocus / 1.5f;
             }
             else if (gm.JoyPos.y < 0f)
             {
                 animstate = 5;
-                vel += base.transform.forward * (runSpeed * 1f) * Time.deltaTime * gm.JoyPos.y / 3.0f * speedFocus;
+                vel += transform.forward * runSpeed * Time.deltaTime * gm.JoyPos.y / 3.0f * speedFocus;
             }
 
             if (vel != Vector3.zero)
@@ -249,8 +249,7 @@ public class PlayerController : MonoBehaviour
                 {
                     if (PTC.colobj != null)
                     {
-                        var target = PTC.colobj;
-                        var botCtrl = target.GetComponent<BotController>();
+                        var botCtrl = PTC.colobj.GetComponent<BotController>();
 
                         botCtrl.healthCurrent -= Damage * dmg_multiplier;
                         if (botCtrl.healthCurrent <= 0)
@@ -683,7 +682,7 @@ public class PlayerController : MonoBehaviour
         }
         foreach (AnimationState state in anim)
         {
-            state.speed = 1.0f * inWaterMultiply;
+            state.speed = inWaterMultiply;
         }
         if (isJump)
         {

@@ -43,8 +43,7 @@ public class SmoothFollow : MonoBehaviour
 
         // The camera sits distance units behind the target along the smoothed yaw.
         Vector3 pos = target.position - (currentRotation * Vector3.forward * distance);
-        Vector3 clampPos = pos;
-        transform.position = new Vector3(clampPos.x, currentHeight, clampPos.z);
+        transform.position = new Vector3(pos.x, currentHeight, pos.z);
 
         // The look point moves 10 times deltaTime of the way from one unit ahead toward the
         // target, so the view turns gradually.

@@ -143,8 +143,7 @@ public class SpawnBot : MonoBehaviour {
 				}
 			}
 			if (md > 5) {
-				Vector3 pos = transform.position;
-				g = Instantiate(Resources.Load("Prefabs/" + botToSpawn.NameInResources) as GameObject, pos, Quaternion.Euler(0, UnityEngine.Random.Range(0,359),0));
+				g = Instantiate(Resources.Load("Prefabs/" + botToSpawn.NameInResources) as GameObject, transform.position, Quaternion.Euler(0, UnityEngine.Random.Range(0,359),0));
 				g.transform.SetParent(trBots);
 				g.name = botToSpawn.NameInResources;
 			}
