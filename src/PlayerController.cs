@@ -330,8 +330,8 @@ public class PlayerController : MonoBehaviour
         if (!inair)
         {
             isJump = true;
-            // jumpf holds the jump animation state for 0.8 s in AnimUpdate.
-            jumpf = 0.8f;
+            // jumpf holds the jump animation state for jumptimer (0.8 s) in AnimUpdate.
+            jumpf = jumptimer;
             // Velocity is the offset to trJump times jumpSpeed, so moving trJump changes the jump
             // arc.
             player.GetComponent<Rigidbody>().velocity = ((trJump.position - player.transform.position) * jumpSpeed);

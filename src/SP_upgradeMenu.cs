@@ -102,7 +102,7 @@ public class SP_upgradeMenu: MonoBehaviour {
 	void UpdateStatsInOtherScripts() {
 		// Damage rises 10% per level and is then multiplied by 1 + Horn, e.g. level 4 with Horn 1
 		// gives 1.4 * 2 = 2.8.
-		playerController.dmg_multiplier = (1+PlayerPrefs.GetInt("Skill_0_lvl")/10.0f) * (1 + PlayerPrefs.GetInt("horn",0));
+		playerController.dmg_multiplier = (1+PlayerPrefs.GetInt("Skill_0_lvl")/MAXUPGRADE) * (1 + PlayerPrefs.GetInt("horn",0));
 		
 		// Speed rises 10% per level, reaching 2x at level 10.
 		playerController.runSpeed_multiplier = 1 + PlayerPrefs.GetInt("Skill_1_lvl")/MAXUPGRADE;
