@@ -39,7 +39,7 @@ public class BotController : MonoBehaviour {
 	private Vector3 tv;
 	private Quaternion tq;
 	private bool fly;
-	private float ddd, dddxy;
+	private float sqrDistToPlayer, dddxy;
 	private float inWaterSpeed = 1;
 
 	public bool iNeed;
@@ -166,14 +166,14 @@ public class BotController : MonoBehaviour {
 						}
 						
 						if (gameObject.CompareTag("Animal")) {
-							ddd = (trThis.position - trPlayer.position).sqrMagnitude;
+							sqrDistToPlayer = (trThis.position - trPlayer.position).sqrMagnitude;
 							// Creatures over 120 m from the player are removed unless iNeed is
 							// set.
-							if (ddd > DISTTODESTROYSQR && !iNeed) {
+							if (sqrDistToPlayer > DISTTODESTROYSQR && !iNeed) {
 								Destroy (gameObject);
 							}
 						
-							if (ddd < distToFollow && agressive) {
+							if (sqrDistToPlayer < distToFollow && agressive) {
 								runSpeed = speedAnimal;
 								// Faces the player, then keeps only the yaw so the body stays
 								// upright; moveback turns it 180 degrees so backward movement
@@ -188,7 +188,7 @@ public class BotController : MonoBehaviour {
 									transform.rotation = Quaternion.Euler (0, tq.eulerAngles.y + 180, 0);
 								}
 								
-								if (ddd < distToAttack*0.75f) {
+								if (sqrDistToPlayer < distToAttack*0.75f) {
 									ChangeState(AATTACK);
 								}
 								if (timeAttack <= 0) {
@@ -208,12 +208,12 @@ public class BotController : MonoBehaviour {
 										}
 									}
 									else if (tmp_s == 1) {
-										if (ddd < distToAttack*2) {
+										if (sqrDistToPlayer < distToAttack*2) {
 											ChangeState(AWALK);
 										}
 									}
 									
-									if (ddd > distToAttack*2) {
+									if (sqrDistToPlayer > distToAttack*2) {
 										ChangeState(ARUN);
 									}
 								}
@@ -221,7 +221,7 @@ public class BotController : MonoBehaviour {
 									timeAttack -= Time.deltaTime;
 								}
 								
-								if (ddd < distToAttack*0.75f) {
+								if (sqrDistToPlayer < distToAttack*0.75f) {
 									// Slows to a quarter speed inside 75% of the squared attack
 									// range so it stays in biting reach.
 									runSpeed = speedAnimal/4;

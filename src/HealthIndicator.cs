@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class HealthIndicator : MonoBehaviour {
-	private GameObject p;
+	private GameObject cam;
 	private BotController botc;
 	
 	public Transform ind, indb;
@@ -9,7 +9,7 @@ public class HealthIndicator : MonoBehaviour {
 	private float eatingPercents;
 	
 	void Awake () {
-		p = GameObject.Find("Camera");
+		cam = GameObject.Find("Camera");
 	}
 	
 	void Start () {
@@ -31,7 +31,7 @@ public class HealthIndicator : MonoBehaviour {
 			ind.localScale = new Vector3(proc, 1, 1);
 			indb.localScale = new Vector3(1-proc, 1, 1);
 		}
-		transform.LookAt(p.transform.position); 
+		transform.LookAt(cam.transform.position); 
 	}
 	
 	void CountEatPercents () {

@@ -18,7 +18,7 @@ public class MissionManager : MonoBehaviour
     public Text misText;
     public Text misProgress;
     public Text misCountText;
-    bool misCopmlite;       //Завершает миссию
+    bool misComplete;       //Завершает миссию
     public GameObject misWindow;    //Кнопка промотки
     public GameObject misBtn;       //Кнопка взятия новой миссии
 
@@ -37,24 +37,24 @@ public class MissionManager : MonoBehaviour
     void Update()
     {
         // The check runs every frame and gives the reward once, the frame the target is reached.
-        if (myMisId == 1 && misCopmlite==false)
+        if (myMisId == 1 && misComplete==false)
         {
             misProgress.text = objectCurrent.ToString() + "/" + objectMax.ToString();
 
             if (objectCurrent >= objectMax)
             {
-                misCopmlite = true;
+                misComplete = true;
                 SetMission();
             }
         }
 
-        if (myMisId == 2 && misCopmlite == false)
+        if (myMisId == 2 && misComplete == false)
         {
             misProgress.text = killCurrent.ToString() + "/" + killMax.ToString();
 
             if (killCurrent >= killMax)
             {
-                misCopmlite = true;
+                misComplete = true;
                 SetMission();
             }
         }
@@ -62,7 +62,7 @@ public class MissionManager : MonoBehaviour
 
     public void SetMission()            //Если миссия выполнена, ставит счётчики собранных предметов и врагов на ноль, выдёт награду,
     {                                   //меняет текст задания и промотки по новой
-        if (misCopmlite)
+        if (misComplete)
         {
             if (myMisId == 1)
             {
@@ -88,7 +88,7 @@ public class MissionManager : MonoBehaviour
             misProgress.text = "?/?";
             misCountText.text = "0";
             myMisId = 0;
-            misCopmlite = false;
+            misComplete = false;
         }
     }
 

@@ -22,7 +22,7 @@ public class SpawnBot : MonoBehaviour {
 	public bool isInsideVillage;
 	SpawnBotInit spawnBotInit;
 	bool[] AvailableBots;
-	int AllChanches;
+	int AllChances;
 	Terrain terrain;
 	TerrainData terrainData;
 	BotToSpawn botToSpawn;
@@ -76,7 +76,7 @@ public class SpawnBot : MonoBehaviour {
 			}
 			if (AvailableBots[i])
 			{
-				AllChanches += spawnBotInit.botsToSpawn[i].ChanceWeight;
+				AllChances += spawnBotInit.botsToSpawn[i].ChanceWeight;
 			}
 		}
 	}
@@ -86,7 +86,7 @@ public class SpawnBot : MonoBehaviour {
 
 		// Roll in [0, total weight) and subtract available weights until it goes negative; with
 		// weights 1,1,1 a roll of 1 picks the second type.
-		int rnd = UnityEngine.Random.Range(0, AllChanches);
+		int rnd = UnityEngine.Random.Range(0, AllChances);
 		int i = 0;
 		while (rnd >= 0)
 		{

@@ -64,8 +64,8 @@ public class allyScript : MonoBehaviour {
                         anim.CrossFade("ramAttack");
                         // One chance in 100 per frame to deal damage, so the hit rate follows
                         // frame rate: about 0.6 hits per second at 60 fps.
-                        int koka = Random.Range(0, 100);
-                        if (koka == 0) {
+                        int hitRoll = Random.Range(0, 100);
+                        if (hitRoll == 0) {
                             enemy.GetComponent<BotController>().healthCurrent -= damage;
                         }
                     }
