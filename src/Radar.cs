@@ -28,7 +28,7 @@ public class Radar : MonoBehaviour {
 
 	void Update () {
 
-		a = pltr.transform.rotation.eulerAngles.y;
+		a = pltr.rotation.eulerAngles.y;
 		transform.rotation = Quaternion.Euler(0, 0, a);
 		// Every dot is hidden first, so dots with no matching animal stay transparent.
 		for (int n = 0;  n < gr.Length; n++) {
@@ -58,7 +58,7 @@ public class Radar : MonoBehaviour {
 					} else {
 						gr[n].GetComponent<Image>().color = calpha;
 					}
-					a = pltr.transform.rotation.eulerAngles.y ;
+					a = pltr.rotation.eulerAngles.y ;
 					gr[n].transform.localPosition = new Vector3(v.x, v.z, 0);
 				}
 			}
